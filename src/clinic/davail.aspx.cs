@@ -202,7 +202,7 @@ public partial class davail : System.Web.UI.Page
         DropDownList dd = (DropDownList)DataGrid1.Items[e.Item.ItemIndex].FindControl("Dropdownlist2");
         // FindByValue returns null when the stored avail value has no matching list item. The
         // current selection is then left unchanged rather than throwing.
-        ListItem availItem = dd.Items.FindByValue(Convert.ToString(DataBinder.Eval(DataGrid1.Items[e.Item.ItemIndex].DataItem, "avail")));
+        ListItem availItem = dd.Items.FindByValue(Convert.ToString(DataBinder.Eval(((DataTable)DataGrid1.DataSource).DefaultView[DataGrid1.Items[e.Item.ItemIndex].DataSetIndex], "avail")));
         if (availItem != null)
             dd.SelectedValue = availItem.Value;
     }
