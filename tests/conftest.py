@@ -56,6 +56,13 @@ class Browser:
     def value(self, name):
         return Form(self.html).fields.get(name)
 
+    def text(self, id):
+        return re.search(r'<span id="%s">(.*?)</span>' % id, self.html).group(1)
+
+    def select(self, name):
+        """The first select whose name starts with name, as HTML."""
+        return re.search(r'<select name="%s.*?</select>' % re.escape(name), self.html, re.S).group(0)
+
 
 @pytest.fixture(scope="session", autouse=True)
 def server():

@@ -3,21 +3,13 @@ import re
 PAGE = "clinic/davail.aspx"
 
 
-def message(b):
-    return re.search(r'<span id="lblmsg">(.*?)</span>', b.html).group(1)
-
-
 def grid(b):
     return re.findall(r"<td>([^<]*)</td><td>[^<]*</td><td>[^<]*</td><td>[^<]*</td><td>[^<]*</td><td>\s*([^<]*?)\s*</td><td><a", b.html)
 
 
-def edit_select(b):
-    return re.search(r'<select name="DataGrid1.*?</select>', b.html, re.S).group(0)
-
-
 def test_open_lists_departments_and_doctors(browser):
     browser.get(PAGE)
-    options = re.findall(r"<option (selected=\"selected\" )?value=\"([^\"]*)\"", re.search(r'<select name="deptdrp".*?</select>', browser.html, re.S).group(0))
+    options = re.findall(r"<option (selected=\"selected\" )?value=\"([^\"]*)\"", browser.select("deptdrp"))
     assert options == [("", "Cardio"), ("", "Ortho"), ("selected=\"selected\" ", "Select Department")]
     names = [name for name, _ in grid(browser)]
     assert names[:3] == ["A Ann", "A Bob", "A Cid"] and "A Dan" not in browser.html and len(names) == 10
@@ -27,14 +19,14 @@ def test_edit_fills_the_form_and_preselects_availability(browser):
     browser.get(PAGE)
     browser.link(r"<td>A Ann</td>")
     assert [browser.value(n) for n in ("txtchk", "TextBox1", "deptdrp", "TextBox7")] == ["A Ann", "D1", "Cardio", "2026-12-01"]
-    assert '<option selected="selected" value="No">' in edit_select(browser)
+    assert '<option selected="selected" value="No">' in browser.select("DataGrid1")
 
 
 def test_save_marks_the_doctor(browser):
     browser.get(PAGE)
     browser.link(r"<td>A Cid</td>")
     browser.click("Button1", DropDownList1="Yes")
-    assert message(browser) == "A Cid is marked as Avail==Yes"
+    assert browser.text("lblmsg") == "A Cid is marked as Avail==Yes"
     assert [browser.value(n) for n in ("txtchk", "TextBox1", "deptdrp", "DropDownList1")] == ["", "", "Select Department", "Selected"]
     browser.get(PAGE)
     assert ("A Cid", "Yes") in grid(browser)
@@ -43,12 +35,12 @@ def test_save_marks_the_doctor(browser):
 def test_save_refuses_what_is_missing_and_other_units(browser):
     browser.get(PAGE)
     browser.click("Button1", DropDownList1="Yes", deptdrp="Cardio")
-    assert message(browser) == "doctor is not selected for availability toggling"
+    assert browser.text("lblmsg") == "doctor is not selected for availability toggling"
     browser.link(r"<td>A Ann</td>")
     browser.click("Button1", DropDownList1="Selected")
-    assert message(browser) == "Please select yes or no for availability of the Doctor"
+    assert browser.text("lblmsg") == "Please select yes or no for availability of the Doctor"
     browser.click("Button1", DropDownList1="Yes", deptdrp="Select Department")
-    assert message(browser) == "Please select department."
+    assert browser.text("lblmsg") == "Please select department."
     r = browser.click("Button1", DropDownList1="Yes", deptdrp="Ortho")
     assert r.headers["Location"].endswith("/clinic/logout.aspx")
     browser.get(PAGE)

@@ -9,44 +9,36 @@ def sign_in(b, hid, path="davail.aspx"):
     return b.get(path)
 
 
-def text(b, id):
-    return re.search(r'<span id="%s">(.*?)</span>' % id, b.html).group(1)
-
-
 def rows(b):
     return re.findall(r"<td>([^<]*)</td><td>[^<]*</td><td>[^<]*</td><td>([^<]*)</td><td>([^<]*)</td><td><span[^>]*>([^<]*)</span>", b.html)
-
-
-def edit_select(b):
-    return re.search(r'<select name="DataGrid1.*?</select>', b.html, re.S).group(0)
 
 
 def test_open_requires_sign_in_then_shows_the_entry_form(browser):
     assert browser.get("davail.aspx").headers["Location"].endswith("/AccountDeptUserid.aspx")
     sign_in(browser, "1")
     assert re.findall(r'<option[^>]*value="([^"]*)"', browser.html)[:3] == ["Select Department", "Cardio", "Neuro"]
-    assert text(browser, "lbldocname") == "This Doctor" and 'readonly' not in browser.html.lower()
+    assert browser.text("lbldocname") == "This Doctor" and 'readonly' not in browser.html.lower()
     assert 'id="T2"' in browser.html and 'id="tblgrid"' not in browser.html
 
 
 def test_open_for_a_department_locks_it(browser):
     sign_in(browser, "1", "davail.aspx?dsp=Neuro")
-    select = re.search(r'<select name="deptdrp".*?</select>', browser.html, re.S).group(0)
+    select = browser.select("deptdrp")
     assert 'disabled="disabled"' in select and '<option selected="selected" value="Neuro">' in select
 
 
 def test_list_shows_the_hospital_records(browser):
     sign_in(browser, "1", "davail.aspx?pi=link")
-    assert text(browser, "Label5") == "Available Doctors List" and ("Dr Two", "2026-12-01", "2026-12-02", "No") in rows(browser)
+    assert browser.text("Label5") == "Available Doctors List" and ("Dr Two", "2026-12-01", "2026-12-02", "No") in rows(browser)
     assert 'id="T2"' not in browser.html and 'name="btn_back_1"' in browser.html
     sign_in(browser, "2", "davail.aspx?pi=link")
-    assert text(browser, "Label5") == "No Doctor Added Yet"
+    assert browser.text("Label5") == "No Doctor Added Yet"
 
 
 def test_set_availability_inserts_the_record(browser):
     sign_in(browser, "1")
     browser.click("Button1", TextBox6="H1", TextBox1="Dr One", deptdrp="Cardio", TextBox7="2026-12-20", TextBox8="2026-12-24", DropDownList1="No")
-    assert text(browser, "lblmsg") == "Doctor Availability Set Successfully"
+    assert browser.text("lblmsg") == "Doctor Availability Set Successfully"
     assert [browser.value(n) for n in ("txtchk", "TextBox6", "TextBox1", "deptdrp")] == ["1", "", "", "Select Department"]
     browser.get("davail.aspx?pi=link")
     assert ("Dr One", "2026-12-20", "2026-12-24", "No") in rows(browser)
@@ -55,18 +47,18 @@ def test_set_availability_inserts_the_record(browser):
 def test_set_availability_refuses_unknown_doctors_and_inactive_hospitals(browser):
     sign_in(browser, "1")
     browser.click("Button1", TextBox6="NOPE", TextBox1="Dr Nope", deptdrp="Cardio", DropDownList1="Yes")
-    assert text(browser, "lblmsg") == "This Doctor Does not Exists!!!"
+    assert browser.text("lblmsg") == "This Doctor Does not Exists!!!"
     sign_in(browser, "2")
     browser.click("Button1", TextBox6="H4", TextBox1="Dr Four", deptdrp="Skin", DropDownList1="Yes")
-    assert "Please Activate Your Account" in text(browser, "lblmsg")
+    assert "Please Activate Your Account" in browser.text("lblmsg")
     browser.get("davail.aspx?pi=link")
-    assert text(browser, "Label5") == "No Doctor Added Yet"
+    assert browser.text("Label5") == "No Doctor Added Yet"
 
 
 def test_edit_preselects_the_saved_availability(browser):
     sign_in(browser, "1", "davail.aspx?pi=link")
     browser.link(r"<td>Dr Two</td>")
-    assert '<option selected="selected" value="No">' in edit_select(browser)
+    assert '<option selected="selected" value="No">' in browser.select("DataGrid1")
 
 
 def test_update_saves_dates_and_availability(browser):
@@ -74,10 +66,10 @@ def test_update_saves_dates_and_availability(browser):
     browser.link(r"<td>Dr Three</td>")
     row = re.search(r'name="(DataGrid1\$\w+)\$Dropdownlist2"', browser.html).group(1)
     browser.link(r"<td>Dr Three</td>", **{row + "$Dropdownlist2": "Select"})
-    assert text(browser, "Label11") == "Select Availability"
+    assert browser.text("Label11") == "Select Availability"
     dates = re.findall(r'<input type="text" value="[^"]*" name="(DataGrid1[^"]*)"', browser.html)
     browser.link(r"<td>Dr Three</td>", **{row + "$Dropdownlist2": "Yes", dates[0]: "2026-05-01", dates[1]: "2026-05-03"})
-    assert text(browser, "lblmsg") == "Updation Successfull"
+    assert browser.text("lblmsg") == "Updation Successfull"
     assert ("Dr Three", "2026-05-01", "2026-05-03", "Yes") in rows(browser)
 
 
@@ -94,7 +86,7 @@ def test_paging_then_edit_on_the_next_page(browser):
     browser.link(r"&lt;</span>&nbsp;")
     assert [r[0] for r in rows(browser)] == ["Dr P11", "Dr P12"]
     browser.link(r"<td>Dr P11</td>")
-    assert '<option selected="selected" value="No">' in edit_select(browser)
+    assert '<option selected="selected" value="No">' in browser.select("DataGrid1")
 
 
 def test_leaving(browser):
