@@ -62,8 +62,7 @@ def rpc_params(data, pos):
         else:
             raise ValueError("parameter type 0x%02x is not handled" % kind)
         values.append((name, value))
-    sql, params = values[0][1], {name[1:]: value for name, value in values[2:]}
-    return sql, params
+    return values[0][1], {name[1:]: value for name, value in values[2:]}
 
 
 class Handler(socketserver.BaseRequestHandler):
@@ -84,11 +83,11 @@ class Handler(socketserver.BaseRequestHandler):
             if status & 1:
                 return kind, data
 
-    def send(self, data, kind=0x04):
+    def send(self, data):
         for i in range(0, max(len(data), 1), 4088):
             chunk = data[i:i + 4088]
             last = i + 4088 >= len(data)
-            self.request.sendall(struct.pack(">BBHHBB", kind, 1 if last else 0, len(chunk) + 8, 0, 1, 0) + chunk)
+            self.request.sendall(struct.pack(">BBHHBB", 0x04, 1 if last else 0, len(chunk) + 8, 0, 1, 0) + chunk)
 
     def handle(self):
         db = sqlite3.connect(self.server.path, isolation_level=None)
