@@ -5,7 +5,7 @@ insert into m_doctor(name,doctorid,deptname,onleavefrom,avail,unitflag) values
   ('A Ann','D1','Cardio','2026-12-01','No',0), ('A Bob','D2','Ortho',null,'Yes',0),
   ('A Cid','D3','Cardio',null,'No',0), ('A Dan','D4','Cardio',null,'No',1);
 insert into m_doctor(name,doctorid,deptname,avail,unitflag)
-  with recursive n(i) as (select 1 union all select i+1 from n where i<12) select printf('Z%02d',i),'Z'||i,'Cardio','No',0 from n;
+  with recursive n(i) as (select 1 union all select i+1 from n where i<12) select printf('Z%02d',i),'Z'||i,case when i>1 then 'Cardio' end,'No',0 from n;
 -- Hospital: 1 is activated, 2 is not, 3 has twelve records.
 insert into dept values('Cardio',1), ('Neuro',1), ('Skin',2), ('Eye',3);
 insert into administrator values(1,'Yes'), (2,'No'), (3,'Yes');

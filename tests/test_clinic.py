@@ -20,6 +20,8 @@ def test_edit_fills_the_form_and_preselects_availability(browser):
     browser.link(r"<td>A Ann</td>")
     assert [browser.value(n) for n in ("txtchk", "TextBox1", "deptdrp", "TextBox7")] == ["A Ann", "D1", "Cardio", "2026-12-01"]
     assert '<option selected="selected" value="No">' in browser.select("DataGrid1")
+    browser.link(r"<td>Z01</td>")
+    assert browser.value("deptdrp") == "Select Department"
 
 
 def test_save_marks_the_doctor(browser):

@@ -195,7 +195,10 @@ public partial class davail : System.Web.UI.Page
         txtchk.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[0].Text);
         TextBox1.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[0].Text);
         TextBox1.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[1].Text);
-        deptdrp.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[2].Text);
+        // A department missing from the list, or empty, leaves the placeholder, so the save asks
+        // for one rather than keeping an earlier doctor's department.
+        ListItem deptItem = deptdrp.Items.FindByValue(Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[2].Text));
+        deptdrp.Text = deptItem != null ? deptItem.Value : "Select Department";
         TextBox7.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[3].Text);
         TextBox8.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[4].Text);
 
