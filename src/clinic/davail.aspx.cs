@@ -98,9 +98,11 @@ public partial class davail : System.Web.UI.Page
                     // The department's facility short name must match the unitname app setting,
                     // compared trimmed and case-insensitively; on a mismatch the user is sent to
                     // logout.aspx and nothing is saved. If no facility row is found, the check
-                    // passes and the save goes ahead.
+                    // passes and the save goes ahead. The connection is closed first, as the
+                    // redirect ends the request.
                     if (dr["shortname"].ToString().ToUpper().Trim() != ConfigurationManager.AppSettings["unitname"].ToString().ToUpper().Trim())
                     {
+                        con.Close();
                         Response.Redirect("logout.aspx");
                     }
                 }
