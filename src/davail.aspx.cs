@@ -278,8 +278,8 @@ public partial class davail : System.Web.UI.Page
             SqlCommand mycommand = null;
             mycommand = new SqlCommand(myinsertquery, myConnection);
             // The dates are passed as text, so SQL Server converts them using its own date format
-            // settings. Text it cannot parse raises an error, which is swallowed by the catch, so
-            // no message is shown.
+            // settings. Text it cannot parse raises an error, which the catch reports as a failed
+            // update.
             mycommand.Parameters.AddWithValue("@onleavefrom", fromdate.Text);
             mycommand.Parameters.AddWithValue("@onleaveto", todate.Text);
             mycommand.Parameters.AddWithValue("@avail", update_available);
@@ -315,7 +315,7 @@ public partial class davail : System.Web.UI.Page
         }
 
 
-        catch (Exception e1) { e1.Message.ToString(); }
+        catch (Exception e1) { e1.Message.ToString(); lblmsg.Text = "Updation Failed"; }
         finally { myConnection.Close(); }
     }
 
