@@ -195,7 +195,7 @@ public partial class davail : System.Web.UI.Page
                 // falls to the catch below.
                 DropDownList dpd1 = (DropDownList)DataGrid1.Items[e.Item.ItemIndex].Cells[5].FindControl("Dropdownlist2");
 
-                // The array comes from items(), filled on first load and on each page change, and is indexed by row
+                // The array comes from items(), filled on first load, on each page change and after an insert, and is indexed by row
                 // position on the current page. A row index past what was stored gives a null
                 // entry, so FindByText returns null and IndexOf gives -1, which leaves no item
                 // selected.
@@ -387,6 +387,7 @@ public partial class davail : System.Web.UI.Page
                         txtchk.Text = "1";
 
                         DataDisplay();
+                        items();
                     }
                     else
                     {
