@@ -34,7 +34,7 @@ public partial class davail : System.Web.UI.Page
                 tblgrid.Visible = false;
                 btn_back_1.Visible = false;
             }
-            else if (Request.QueryString["pi"].ToString() == "link")
+            else if (Request.QueryString["pi"] == "link")
             {
                 T2.Visible = false;
                 tblgrid.Visible = true;
@@ -99,13 +99,11 @@ public partial class davail : System.Web.UI.Page
                         int j = 1;                      
                         for (int i = 0; i <= (ds.Tables[0].Rows.Count - 1); i++)
                         {
-                            if (ds.Tables["dept"].Rows[i]["deptname"].ToString() == Request.QueryString["dsp"].ToString())
+                            if (ds.Tables["dept"].Rows[i]["deptname"].ToString() == Request.QueryString["dsp"])
                             {
-                                // Post-increment: p takes the current j, which is the matching
-                                // row's index, and j then moves on. If more than one name matches,
-                                // the last match wins.
-                                int p = j++;
-                                deptdrp.SelectedIndex = p;
+                                // Post-increment: the matching row's index j is selected, and j
+                                // then moves on. If more than one name matches, the last match wins.
+                                deptdrp.SelectedIndex = j++;
                                 // Locks the department chosen through the query string so the new
                                 // record stays tied to it.
                                 deptdrp.Enabled = false;
@@ -137,10 +135,9 @@ public partial class davail : System.Web.UI.Page
         try
         {
             myConnection.Open();
-            SqlDataAdapter myCommand = null;
             DataSet ds = new DataSet();
 
-            myCommand = new SqlDataAdapter(myselectquery, myConnection);
+            SqlDataAdapter myCommand = new SqlDataAdapter(myselectquery, myConnection);
             myCommand.SelectCommand.Parameters.AddWithValue("@hid", hospitalid);
             myCommand.Fill(ds, "dleave");
             if (ds.Tables["dleave"].Rows.Count > 0)
@@ -200,8 +197,7 @@ public partial class davail : System.Web.UI.Page
                 // entry, so FindByText returns null and IndexOf gives -1, which leaves no item
                 // selected.
                 String[] avail = (String[])ViewState["edited_avail"];
-                string temp = avail[DataGrid1.EditItemIndex];
-                ListItem currentListItem = dpd1.Items.FindByText(temp);
+                ListItem currentListItem = dpd1.Items.FindByText(avail[DataGrid1.EditItemIndex]);
                 dpd1.SelectedIndex = dpd1.Items.IndexOf(currentListItem);
             }
         }
@@ -269,14 +265,13 @@ public partial class davail : System.Web.UI.Page
         string connectionstring = common.connect();
         SqlConnection myConnection = new SqlConnection(connectionstring);
 
-        string myinsertquery = "update dleave set onleavefrom=@onleavefrom,onleaveto=@onleaveto,avail=@avail where did=@did and hid=@hid";
+        string myupdatequery = "update dleave set onleavefrom=@onleavefrom,onleaveto=@onleaveto,avail=@avail where did=@did and hid=@hid";
         string hospitalid = Session["hid"].ToString();
 
         try
         {
             myConnection.Open();
-            SqlCommand mycommand = null;
-            mycommand = new SqlCommand(myinsertquery, myConnection);
+            SqlCommand mycommand = new SqlCommand(myupdatequery, myConnection);
             // The dates are passed as text, so SQL Server converts them using its own date format
             // settings. Text it cannot parse raises an error, which the catch reports as a failed
             // update.
@@ -286,21 +281,16 @@ public partial class davail : System.Web.UI.Page
             mycommand.Parameters.AddWithValue("@did", did);
             mycommand.Parameters.AddWithValue("@hid", hospitalid);
 
-            int rowaffected = 0;
-
-            rowaffected = mycommand.ExecuteNonQuery();
+            int rowaffected = mycommand.ExecuteNonQuery();
             if (rowaffected != 0)
             {
                 lblmsg.Text = "Updation Successfull";
 
-                String[] avail = new String[10];
-                avail = (String[])ViewState["edited_avail"];
-
-                object index = update_available;
+                String[] avail = (String[])ViewState["edited_avail"];
 
                 // Keeps the stored availability in step with the saved value, so a later Edit on
                 // this row preselects the new choice.
-                avail.SetValue(index, e.Item.ItemIndex);
+                avail.SetValue(update_available, e.Item.ItemIndex);
                 ViewState["edited_avail"] = avail;
             }
             else
@@ -358,8 +348,7 @@ public partial class davail : System.Web.UI.Page
             try
             {
                 myConnection.Open();
-                SqlCommand ncommand = null;
-                ncommand = new SqlCommand(myselectquery, myConnection);
+                SqlCommand ncommand = new SqlCommand(myselectquery, myConnection);
                 ncommand.Parameters.AddWithValue("@hid", hospitalid);
                 string checkavailability = (string)ncommand.ExecuteScalar();
 
@@ -377,8 +366,7 @@ public partial class davail : System.Web.UI.Page
                     ncommand.Parameters.AddWithValue("@onleaveto", TextBox8.Text);
                     ncommand.Parameters.AddWithValue("@avail", DropDownList1.SelectedItem.Text);
                     ncommand.Parameters.AddWithValue("@hid", Convert.ToInt32(Session["hid"].ToString()));
-                    int rowaffected = 0;
-                    rowaffected = ncommand.ExecuteNonQuery();
+                    int rowaffected = ncommand.ExecuteNonQuery();
                     if (rowaffected != 0)
                     {
                         lblmsg.Text = "Doctor Availability Set Successfully";
