@@ -88,7 +88,7 @@ public partial class davail : System.Web.UI.Page
             {
                 cmd = new SqlCommand(@"select shortname from med_pat_facilitydetails where fcode in
                                         (select dept_fcode from m_department where deptname=@deptname)", con);
-                cmd.Parameters.AddWithValue("@deptname", deptdrp.SelectedItem.Text.ToString());
+                cmd.Parameters.AddWithValue("@deptname", deptdrp.SelectedItem.Text);
                 con.Open();
                 dr = cmd.ExecuteReader();
                 // Only the first row read is checked, so with several facility rows only that one
@@ -134,7 +134,7 @@ public partial class davail : System.Web.UI.Page
                             cmd.Parameters.AddWithValue("@doctorname", txtchk.Text);
                             cmd.Parameters.AddWithValue("@doctorid", TextBox1.Text);
                             con.Open();
-                            int a = cmd.ExecuteNonQuery();
+                            cmd.ExecuteNonQuery();
                             con.Close();
                             // The doctor name comes from a user-editable text box, so it is
                             // HTML-encoded here and JavaScript-encoded in the alert below.
@@ -182,10 +182,10 @@ public partial class davail : System.Web.UI.Page
         get
         {
             // This re-reads Web.config on every access, and Page_Load calls it on every request.
-            Configuration wa = WebConfigurationManager.OpenWebConfiguration("~/Web.Config");
-            ConnectionStringsSection con = (ConnectionStringsSection)wa.GetSection("connectionStrings");
+            Configuration webConfig = WebConfigurationManager.OpenWebConfiguration("~/Web.Config");
+            ConnectionStringsSection connectionStrings = (ConnectionStringsSection)webConfig.GetSection("connectionStrings");
 
-            return Convert.ToString(con.ConnectionStrings["smartDB"].ConnectionString); 
+            return connectionStrings.ConnectionStrings["smartDB"].ConnectionString;
         }
     }
     protected void DataGrid1_Edit(object sender, DataGridCommandEventArgs e)
@@ -195,7 +195,6 @@ public partial class davail : System.Web.UI.Page
         // Cells are read only after BindGrid has rebuilt the items. Cell 0 is the name, 1 the id,
         // 2 the department, and 3 and 4 are the leave dates.
         txtchk.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[0].Text);
-        TextBox1.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[0].Text);
         TextBox1.Text = Convert.ToString(DataGrid1.Items[e.Item.ItemIndex].Cells[1].Text);
         // A department missing from the list, or empty, leaves the placeholder, so the save asks
         // for one rather than keeping an earlier doctor's department.
@@ -237,8 +236,7 @@ public partial class davail : System.Web.UI.Page
         // Pager rows have no data cells, so indexing Cells[1] on them could fail.
         if (e.Item.ItemType == ListItemType.Pager)
             return;
-        TextBox txtcheckval = txtchk;
-        txtcheckval.Text = e.Item.Cells[0].Text;
+        txtchk.Text = e.Item.Cells[0].Text;
         TextBox1.Text = e.Item.Cells[1].Text;
     }
     public void InsertDropDownList(int index, string selectvalue)
