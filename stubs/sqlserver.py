@@ -11,13 +11,13 @@ def done(status, count=0):
     return struct.pack("<BHHQ", 0xFD, status, 0xC1, count)
 
 
-def us(text):  # B_VARCHAR: length in characters, then UTF-16LE
+def b_varchar(text):  # length in characters, then UTF-16LE
     return bytes([len(text)]) + text.encode("utf-16le")
 
 
 def error(message):
     body = struct.pack("<IBB", 50000, 1, 16) + struct.pack("<H", len(message)) + message.encode("utf-16le")
-    body += us("stub") + us("") + struct.pack("<I", 1)
+    body += b_varchar("stub") + b_varchar("") + struct.pack("<I", 1)
     return struct.pack("<BH", 0xAA, len(body)) + body
 
 
@@ -26,7 +26,7 @@ def results(cur):
     if cur.description:
         out += struct.pack("<BH", 0x81, len(cur.description))
         for col in cur.description:
-            out += struct.pack("<IHBH", 0, 1, 0xE7, 8000) + COLLATION + us(col[0])
+            out += struct.pack("<IHBH", 0, 1, 0xE7, 8000) + COLLATION + b_varchar(col[0])
         count = 0
         for row in cur:
             out += b"\xd1"
@@ -104,7 +104,7 @@ class Handler(socketserver.BaseRequestHandler):
                     self.send(head + b"\xff" + body)
                 elif kind == 0x10:
                     env = b"\x07" + bytes([len(COLLATION)]) + COLLATION + b"\x00"
-                    ack = b"\x01" + b"\x74\x00\x00\x04" + us("stub") + b"\x10\x00\x00\x00"
+                    ack = b"\x01" + b"\x74\x00\x00\x04" + b_varchar("stub") + b"\x10\x00\x00\x00"
                     self.send(struct.pack("<BH", 0xE3, len(env)) + env + struct.pack("<BH", 0xAD, len(ack)) + ack + done(0))
                 elif kind == 0x06:
                     self.send(done(0x20))
